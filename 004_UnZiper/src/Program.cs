@@ -197,7 +197,7 @@ namespace UnZiper
         {
             // The trailing separator keeps a sibling such as "C:\a\tempExe2" from matching the
             // base "C:\a\tempExe".
-            string basePath = Path.GetFullPath(folder).TrimEnd('\\', '/') + "\\";
+            string basePath = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(path);
             return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
