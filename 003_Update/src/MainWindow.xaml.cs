@@ -251,6 +251,7 @@ namespace Update
         public void StartDownload()
         {
             IsDownloading = true;
+            GetSpeed();
             var request = (HttpWebRequest)WebRequest.Create(DownloadUrl);
             //跳过已经下载的数据
             if (DownloadBytes > 0)
