@@ -8,11 +8,12 @@ using System.Windows.Shapes;
 using System.Windows.Data;
 using System.ComponentModel;
 
-using System.Windows.Effects;
+using System.Windows.Media.Effects;
 using System.Windows.Media.Animation;
 
 using Visifire.Commons;
 using Visifire.Commons.Converters;
+using CornerRadiusConverter = Visifire.Commons.Converters.CornerRadiusConverter;
 namespace Visifire.Gauges
 {
     /// <summary>
