@@ -33,6 +33,8 @@ namespace Example
             ChartBox.IsAnchored = true;
             TableBox.SetReferenceText("A1:B10");
 
+            ValueSlider.ValueChanged += (sender, e) => Indicator.Value = e.NewValue;
+
             // Every open toolbar rebuilds its tooltips in German.
             Tools.ToolTipRegion = "German";
         }

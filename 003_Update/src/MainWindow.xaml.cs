@@ -318,13 +318,12 @@ namespace Update
 
             System.Threading.ThreadPool.QueueUserWorkItem(o =>
             {
-                int milliseconds = 1;
+                int milliseconds = 200;
                 //每200毫秒获取一次速度
                 while (IsDownloading)
                 {
                     InitSpeed(milliseconds);
                     System.Threading.Thread.Sleep(200);
-                    milliseconds += 200;
                 }
             });
         }
