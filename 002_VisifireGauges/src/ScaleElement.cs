@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 
 namespace Visifire.Gauges
@@ -29,6 +30,16 @@ namespace Visifire.Gauges
         internal double GetAngle(double value)
         {
             return Scale.StartAngle.Value + (value - Scale.Minimum) / (Scale.Maximum - Scale.Minimum) * Scale.SweepAngle.Value;
+        }
+
+        /// <summary>
+        /// The values from Minimum to Maximum, one step apart
+        /// </summary>
+        internal IEnumerable<double> GetStepValues(double step)
+        {
+            int count = (int)Math.Floor((Scale.Maximum - Scale.Minimum) / step + 1e-9);
+            for (int i = 0; i <= count; i++)
+                yield return Scale.Minimum + i * step;
         }
 
         /// <summary>

@@ -29,10 +29,8 @@ namespace Visifire.Gauges
 
             Typeface typeface = new Typeface(Scale.FontFamily, Scale.FontStyle, Scale.FontWeight, Scale.FontStretch);
             double pixelsPerDip = VisualTreeHelper.GetDpi(this).PixelsPerDip;
-            int count = (int)Math.Floor((Scale.Maximum - Scale.Minimum) / Scale.Interval + 1e-9);
-            for (int i = 0; i <= count; i++)
+            foreach (double value in GetStepValues(Scale.Interval))
             {
-                double value = Scale.Minimum + i * Scale.Interval;
                 _values.Add(value);
                 _texts.Add(new FormattedText(value.ToString(CultureInfo.CurrentCulture), CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
                                              typeface, Scale.FontSize, Scale.Foreground, pixelsPerDip));

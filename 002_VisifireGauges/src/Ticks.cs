@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Media;
 
 namespace Visifire.Gauges
@@ -25,10 +24,9 @@ namespace Visifire.Gauges
             {
                 double step = _isMajor ? Scale.Interval : Scale.Interval / MinorTicksPerInterval;
                 double innerRadius = _isMajor ? Scale.InnerRadius : (Scale.OuterRadius + Scale.InnerRadius) / 2;
-                int count = (int)Math.Floor((Scale.Maximum - Scale.Minimum) / step + 1e-9);
-                for (int i = 0; i <= count; i++)
+                foreach (double value in GetStepValues(step))
                 {
-                    double angle = GetAngle(Scale.Minimum + i * step);
+                    double angle = GetAngle(value);
                     ticks.Children.Add(new LineGeometry(GetPoint(angle, Scale.OuterRadius), GetPoint(angle, innerRadius)));
                 }
             }
