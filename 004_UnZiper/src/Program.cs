@@ -141,6 +141,8 @@ namespace UnZiper
                                         continue;
                                     }
                                 }
+                                // An archive may hold a file without an entry for its folder.
+                                Directory.CreateDirectory(Path.GetDirectoryName(text));
                                 using (FileStream fileStream2 = File.Create(text))
                                 {
                                     int num = 2048;

@@ -57,6 +57,16 @@ namespace UnZiper.Tests
         }
 
         [Fact]
+        public void UnZip_ExtractsAFileWhoseFolderHasNoEntry()
+        {
+            string zip = Zip(null, "sub/deeper/a.txt", "inside");
+
+            Assert.True(Program.UnZip(zip, Target));
+
+            Assert.Equal("inside", File.ReadAllText(Path.Combine(Target, "sub", "deeper", "a.txt")));
+        }
+
+        [Fact]
         public void UnZip_SkipsAnEntryThatLeavesTheFolder()
         {
             string zip = Zip(null, "../x", "outside", "a.txt", "inside");
