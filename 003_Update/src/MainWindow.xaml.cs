@@ -179,13 +179,21 @@ namespace Update
         /// </summary>
         public void StartDown()
         {
-            DownloadUrl = GetDownloadUrl();
-            if (!Directory.Exists(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\FileDownload"))
+            try
             {
-                Directory.CreateDirectory(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\FileDownload");
+                DownloadUrl = GetDownloadUrl();
+                if (!Directory.Exists(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\FileDownload"))
+                {
+                    Directory.CreateDirectory(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\FileDownload");
+                }
+                FileName = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\FileDownload\\" + DateTime.Now.Ticks.ToString() + ".zip";
+                this.StartDownload();
             }
-            FileName = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\FileDownload\\" + DateTime.Now.Ticks.ToString() + ".zip";
-            this.StartDownload();
+            catch
+            {
+                PauseDownload();
+                MessageBox.Show("下载更新失败！");
+            }
         }
 
 
@@ -260,33 +268,47 @@ namespace Update
             }
             request.BeginGetResponse(ar =>
             {
-                var response = request.EndGetResponse(ar);
-                //只执行一次，设置文件总字节数
-                if (TotalBytes <= 0) TotalBytes = response.ContentLength;
-                using (var fs = new FileStream(FileName, System.IO.FileMode.OpenOrCreate))
+                try
                 {
-                    using (var stream = response.GetResponseStream())
+                    var response = request.EndGetResponse(ar);
+                    //只执行一次，设置文件总字节数
+                    if (TotalBytes <= 0) TotalBytes = response.ContentLength;
+                    using (var fs = new FileStream(FileName, System.IO.FileMode.OpenOrCreate))
                     {
-                        while (IsDownloading)
+                        using (var stream = response.GetResponseStream())
                         {
-                            byte[] bytes = new byte[readBytes];
-                            //读取流
-                            var read = stream.Read(bytes, 0, bytes.Length);
-
-                            //当实际读取的字节数大于0时
-                            if (read > 0)
+                            while (IsDownloading)
                             {
-                                fs.Write(bytes, 0, read);
-                                DownloadBytes += read;
-                            }
+                                byte[] bytes = new byte[readBytes];
+                                //读取流
+                                var read = stream.Read(bytes, 0, bytes.Length);
 
-                            if (DownloadBytes == TotalBytes)
-                            {
-                                fs.Dispose();
-                                Complete();
+                                //当实际读取的字节数大于0时
+                                if (read > 0)
+                                {
+                                    fs.Write(bytes, 0, read);
+                                    DownloadBytes += read;
+                                }
+
+                                //已收到全部字节，或长度未知而流已结束
+                                if (DownloadBytes == TotalBytes || (read <= 0 && TotalBytes < 0))
+                                {
+                                    fs.Dispose();
+                                    Complete();
+                                }
+                                else if (read <= 0)
+                                {
+                                    //连接在全部字节到达之前关闭
+                                    throw new EndOfStreamException();
+                                }
                             }
                         }
                     }
+                }
+                catch
+                {
+                    PauseDownload();
+                    MessageBox.Show("下载更新失败！");
                 }
             }, null);
         }
