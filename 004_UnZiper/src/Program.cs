@@ -36,8 +36,8 @@ namespace UnZiper
         {
             try
             {
-                // This is one level above the folder used at line 58. The extracted files are
-                // copied here, not next to the restarted executable.
+                // This is one level above the folder IGalnoMex.exe is restarted from. The extracted
+                // files are copied here, not next to the restarted executable.
                 string rootFilePath = Directory.GetParent(AppDomain.CurrentDomain.SetupInformation.ApplicationBase).Parent.FullName;
                 string tempFilePath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\tempExe";
 
@@ -87,7 +87,6 @@ namespace UnZiper
         public static bool UnZip(string fileToUnZip, string zipedFolder, string password)
         {
             bool result = true;
-            FileStream fileStream = null;
             ZipInputStream zipInputStream = null;
             ZipEntry zipEntry = null;
             if (!File.Exists(fileToUnZip))
@@ -98,7 +97,6 @@ namespace UnZiper
             {
                 Directory.CreateDirectory(zipedFolder);
             }
-            bool result2;
             try
             {
                 using (zipInputStream = new ZipInputStream(File.OpenRead(fileToUnZip)))
@@ -111,27 +109,27 @@ namespace UnZiper
                     {
                         if (!string.IsNullOrEmpty(zipEntry.Name))
                         {
-                            string text = Path.Combine(zipedFolder, zipEntry.Name);
-                            text = text.Replace('/', '\\');
+                            string entryPath = Path.Combine(zipedFolder, zipEntry.Name);
+                            entryPath = entryPath.Replace('/', '\\');
                             // An entry whose combined path resolves outside zipedFolder is
                             // skipped. For example, a name starting with "..\" would do that.
-                            if (!IsInsideFolder(zipedFolder, text))
+                            if (!IsInsideFolder(zipedFolder, entryPath))
                             {
                                 continue;
                             }
-                            // A directory entry has a name ending in '/', which line 106 has
-                            // turned into '\'.
-                            if (text.EndsWith("\\"))
+                            // A directory entry has a name ending in '/', which the Replace above
+                            // has turned into '\'.
+                            if (entryPath.EndsWith("\\"))
                             {
-                                Directory.CreateDirectory(text);
+                                Directory.CreateDirectory(entryPath);
                             }
                             else
                             {
-                                if (File.Exists(text))
+                                if (File.Exists(entryPath))
                                 {
                                     try
                                     {
-                                        File.Delete(text);
+                                        File.Delete(entryPath);
                                     }
                                     catch
                                     {
@@ -142,22 +140,22 @@ namespace UnZiper
                                     }
                                 }
                                 // An archive may hold a file without an entry for its folder.
-                                Directory.CreateDirectory(Path.GetDirectoryName(text));
-                                using (FileStream fileStream2 = File.Create(text))
+                                Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
+                                using (FileStream fileStream = File.Create(entryPath))
                                 {
-                                    int num = 2048;
-                                    byte[] array = new byte[num];
+                                    int size = 2048;
+                                    byte[] buffer = new byte[size];
                                     while (true)
                                     {
                                         // Read returns 0 at the end of the current entry, not the
                                         // end of the archive, so each file gets only its own
                                         // bytes.
-                                        num = zipInputStream.Read(array, 0, array.Length);
-                                        if (num <= 0)
+                                        size = zipInputStream.Read(buffer, 0, buffer.Length);
+                                        if (size <= 0)
                                         {
                                             break;
                                         }
-                                        fileStream2.Write(array, 0, num);
+                                        fileStream.Write(buffer, 0, size);
                                     }
                                 }
                             }
@@ -165,21 +163,14 @@ namespace UnZiper
                     }
                     // result is never cleared inside the loop. Skipped or locked entries still
                     // give true, and only an exception gives false.
-                    result2 = result;
                 }
             }
             catch
             {
                 result = false;
-                result2 = result;
             }
             finally
             {
-                if (fileStream != null)
-                {
-                    fileStream.Close();
-                    fileStream.Dispose();
-                }
                 if (zipInputStream != null)
                 {
                     zipInputStream.Close();
@@ -192,7 +183,7 @@ namespace UnZiper
                 GC.Collect();
                 GC.Collect(1);
             }
-            return result2;
+            return result;
         }
 
         private static bool IsInsideFolder(string folder, string path)
@@ -206,8 +197,7 @@ namespace UnZiper
 
         public static bool UnZip(string fileToUnZip, string zipedFolder)
         {
-            bool flag = UnZip(fileToUnZip, zipedFolder, null);
-            return flag;
+            return UnZip(fileToUnZip, zipedFolder, null);
         }
 
         public static void UnZipFile(string zipFilePath, string filepath, bool isupdate)
