@@ -345,7 +345,7 @@ namespace Update
                 while (IsDownloading)
                 {
                     InitSpeed(milliseconds);
-                    System.Threading.Thread.Sleep(200);
+                    System.Threading.Thread.Sleep(milliseconds);
                 }
             });
         }
@@ -354,9 +354,9 @@ namespace Update
 
         private void UnZip()
         {
-            string ICSVersion = System.IO.Directory.GetParent(AppDomain.CurrentDomain.SetupInformation.ApplicationBase).Parent.FullName;
+            string rootFilePath = System.IO.Directory.GetParent(AppDomain.CurrentDomain.SetupInformation.ApplicationBase).Parent.FullName;
             ProcessStartInfo Info = new ProcessStartInfo();
-            Info.FileName = ICSVersion + @"\Update"+ @"\UnZiper.exe";
+            Info.FileName = rootFilePath + @"\Update"+ @"\UnZiper.exe";
             Info.Arguments = FileName.Replace(" ", "*");
             Info.WindowStyle = ProcessWindowStyle.Hidden;
             try
@@ -374,10 +374,10 @@ namespace Update
         }
         private void StartExe()
         {
-            string ICSVersion = System.IO.Directory.GetParent(AppDomain.CurrentDomain.SetupInformation.ApplicationBase).Parent.FullName;
+            string rootFilePath = System.IO.Directory.GetParent(AppDomain.CurrentDomain.SetupInformation.ApplicationBase).Parent.FullName;
             ProcessStartInfo Info = new ProcessStartInfo();
             Info.Arguments = ver.ToString();
-            Info.FileName = ICSVersion + @"\齐论工具箱.exe";
+            Info.FileName = rootFilePath + @"\齐论工具箱.exe";
             try
             {
                 Process.Start(Info);
